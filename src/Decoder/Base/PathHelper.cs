@@ -1,0 +1,41 @@
+using System.IO;
+
+namespace Decoder.Base
+{
+	/// <summary>
+	/// Holds the path handed to the program at start and turns paths into full paths and titles.
+	/// </summary>
+	public static class PathHelper
+	{
+		private static string _startPath = string.Empty;
+
+		public static void SetStartPath (string path)
+		{
+			_startPath = path ?? string.Empty;
+		}
+
+		/// <summary>
+		/// The path handed in at start, or string.Empty when there was none.
+		/// </summary>
+		public static string fa ()
+		{
+			return _startPath;
+		}
+
+		/// <summary>
+		/// The path made full, from the current folder.
+		/// </summary>
+		public static string fa (string path)
+		{
+			return Path.GetFullPath (path);
+		}
+
+		/// <summary>
+		/// The title for a path: its last segment, a trailing separator aside.
+		/// </summary>
+		public static string fc (string path)
+		{
+			return Path.GetFileName (path.TrimEnd (Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
+		}
+	}
+}
