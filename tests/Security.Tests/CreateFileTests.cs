@@ -52,7 +52,7 @@ namespace Security.Tests
 				if (browse != null)
 				{
 					timer.Stop ();
-					browse.Controls.OfType<TextBox> ().Single ().Text = folder;
+					browse.Controls.OfType<TextBox> ().Single ().Text = folder + Path.DirectorySeparatorChar;
 					((Button) browse.AcceptButton).PerformClick ();
 				}
 			};

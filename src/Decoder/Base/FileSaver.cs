@@ -89,7 +89,7 @@ namespace Decoder.Base
 		/// </summary>
 		private static byte[] ZipFolder (string path)
 		{
-			var folder = Path.GetFullPath (path).TrimEnd (Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			var folder = PathHelper.fa (path) + Path.DirectorySeparatorChar;
 			using (var memory = new MemoryStream ())
 			{
 				using (var archive = new ZipArchive (memory, ZipArchiveMode.Create))

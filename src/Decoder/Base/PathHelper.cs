@@ -23,11 +23,12 @@ namespace Decoder.Base
 		}
 
 		/// <summary>
-		/// The path made full, from the current folder.
+		/// The path made full, from the current folder, with no trailing separator, so that the
+		/// protected file of a folder is written beside it.
 		/// </summary>
 		public static string fa (string path)
 		{
-			return Path.GetFullPath (path);
+			return Path.GetFullPath (path).TrimEnd (Path.DirectorySeparatorChar);
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Decoder.Base;
 
 namespace Decoder.Controls
 {
@@ -92,7 +93,7 @@ namespace Decoder.Controls
 				{
 					return false;
 				}
-				SelectedPath = Path.GetFullPath (path).TrimEnd (Path.DirectorySeparatorChar);
+				SelectedPath = PathHelper.fa (path);
 				return true;
 			}
 		}

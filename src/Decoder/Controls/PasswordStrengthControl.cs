@@ -59,6 +59,8 @@ namespace Decoder.Controls.PasswordStrength
 		{
 			base.OnPaint (e);
 			var bounds = ClientRectangle;
+			// The empty part of the bar is dark, so that the text reads over all of it.
+			e.Graphics.FillRectangle (Brushes.DimGray, bounds);
 			if (MaxStrength > 0 && bounds.Width > 0)
 			{
 				var segmentWidth = (bounds.Width - SegmentationGap * (MaxStrength - 1)) / (float) MaxStrength;
