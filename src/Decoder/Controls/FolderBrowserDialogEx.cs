@@ -47,6 +47,7 @@ namespace Decoder.Controls
 
 		protected override bool RunDialog (IntPtr hwndOwner)
 		{
+			var root = Environment.GetFolderPath (RootFolder);
 			using (var dialog = new Form ())
 			{
 				var description = new Label ();
@@ -77,7 +78,7 @@ namespace Decoder.Controls
 				dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
 				dialog.StartPosition = FormStartPosition.CenterParent;
 				dialog.Text = "Browse";
-				AddChildren (_tree.Nodes, Environment.GetFolderPath (RootFolder));
+				AddChildren (_tree.Nodes, root);
 				if (dialog.ShowDialog () != DialogResult.OK)
 				{
 					return false;
@@ -87,7 +88,7 @@ namespace Decoder.Controls
 				var path = node == null ? string.Empty : (string) node.Tag;
 				if (ShowEditBox && _editBox.Text.Length > 0)
 				{
-					path = Path.Combine (node == null ? Environment.GetFolderPath (RootFolder) : Path.GetDirectoryName (path), _editBox.Text);
+					path = Path.Combine (node == null ? root : Path.GetDirectoryName (path), _editBox.Text);
 				}
 				if (path.Length == 0)
 				{
