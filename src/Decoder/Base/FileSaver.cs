@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -41,7 +40,7 @@ namespace Decoder.Base
 				random.GetBytes (salt);
 				random.GetBytes (iv);
 			}
-			using (var keyBytes = new Rfc2898DeriveBytes (PasswordBytes (file), salt, KeyIterations))
+			using (var keyBytes = new Rfc2898DeriveBytes (Encoding.UTF8.GetBytes (SecureStringText.Read (file.SecurePassword)), salt, KeyIterations))
 			using (var aes = Aes.Create ())
 			using (var output = new FileStream (path + ".secured", FileMode.Create))
 			{
@@ -68,19 +67,6 @@ namespace Decoder.Base
 					writer.Write (file.Data.Length);
 					writer.Write (file.Data);
 				}
-			}
-		}
-
-		private static byte[] PasswordBytes (FileWrapper file)
-		{
-			var pointer = Marshal.SecureStringToGlobalAllocUnicode (file.SecurePassword);
-			try
-			{
-				return Encoding.UTF8.GetBytes (Marshal.PtrToStringUni (pointer));
-			}
-			finally
-			{
-				Marshal.ZeroFreeGlobalAllocUnicode (pointer);
 			}
 		}
 

@@ -1,6 +1,6 @@
-using System.Runtime.InteropServices;
 using System.Security;
 using System.Windows.Forms;
+using Decoder.Base;
 
 namespace Decoder.Controls.SecureTextbox
 {
@@ -26,20 +26,7 @@ namespace Decoder.Controls.SecureTextbox
 			}
 			set
 			{
-				if (value == null)
-				{
-					Text = string.Empty;
-					return;
-				}
-				var pointer = Marshal.SecureStringToGlobalAllocUnicode (value);
-				try
-				{
-					Text = Marshal.PtrToStringUni (pointer);
-				}
-				finally
-				{
-					Marshal.ZeroFreeGlobalAllocUnicode (pointer);
-				}
+				Text = value == null ? string.Empty : SecureStringText.Read (value);
 			}
 		}
 
