@@ -85,7 +85,7 @@ internal sealed class MainForm : Form
 		popMenuItem2.Visible = ApplicationSettings.Instance.IsRegistered;
 		popMenuItem4.Visible = ApplicationSettings.Instance.IsFreeVersion;
 		// Set after InitializeComponent, so no date earlier than the moment the form is built can
-		// be picked.
+		// be picked, unless MainEncode_Load lowers it to an edited file's past expiry.
 		dteDate.MinDate = DateTime.Now;
 		tooltip.SetToolTip (pictureBox4, "This is filename that will be seen once a file is created.");
 		tooltip.SetToolTip (pictureBox5, "If you wish to expire the file within a date, check this and select a date." + Environment.NewLine + "*This requires Decoder to connect to the Internet once to confirm if the file has expired due to inaccurate computer clocks and/or time zone inaccuracies.");
@@ -873,6 +873,12 @@ internal sealed class MainForm : Form
 			}
 			else
 			{
+				// An expiry already past lies below the constructor's MinDate, so the floor is
+				// lowered to it for the picker to take it.
+				if (decodeForm.sq ().ExpireFile.Value < dteDate.MinDate)
+				{
+					dteDate.MinDate = decodeForm.sq ().ExpireFile.Value;
+				}
 				dteDate.Value = decodeForm.sq ().ExpireFile.Value;
 				dteDate.Visible = true;
 				chb_manageUsers.Visible = true;
@@ -1024,15 +1030,18 @@ internal sealed class MainForm : Form
 		}
 		if (rdo_random.Checked)
 		{
+			_file.ThumbprintID = string.Empty;
 			_file.AnonymousThumbprint = true;
 		}
 		else if (rdo_off.Checked)
 		{
 			_file.ThumbprintID = ApplicationSettings.Instance.ThumbprintID;
+			_file.AnonymousThumbprint = false;
 		}
 		else if (rdo_anonymous.Checked)
 		{
 			_file.ThumbprintID = txt_thumbprint.Text;
+			_file.AnonymousThumbprint = false;
 		}
 		else
 		{
@@ -1075,12 +1084,12 @@ internal sealed class MainForm : Form
 	}
 
 	/// <summary>
-	/// This only ever sets HasFolderStructure to true; an empty path or a file path leaves it as it
-	/// was.
+	/// This only ever sets HasFolderStructure to true; an empty path, a missing one or a file path
+	/// leaves it as it was.
 	/// </summary>
 	private void SetFileAttributes (string path)
 	{
-		if (!string.IsNullOrEmpty (path))
+		if (File.Exists (path) || Directory.Exists (path))
 		{
 			// Attributes combine flags, such as Directory with ReadOnly, so the Directory bit is
 			// masked rather than compared as a whole.

@@ -79,9 +79,7 @@ namespace Security.Tests
 		public void SecureFile_MissingStartFile_ShowsIoMessageAndKeepsInput ()
 		{
 			var path = Path.Combine (FormDriver.TempFolder (), "gone.txt");
-			File.WriteAllText (path, "soon deleted");
 			var form = FormDriver.Start (path);
-			File.Delete (path);
 			FormDriver.TypePasswords (form, "Abc12345!", "Abc12345!");
 			using (var answerer = new MessageBoxAnswerer ("Yes", "OK"))
 			{
