@@ -71,7 +71,7 @@ internal sealed class FileEditorForm : Form
 	/// <summary>
 	/// Takes the launcher's place: hides it now and closes it when this window closes.
 	/// </summary>
-	internal void pt (MainForm launcher)
+	internal void ReplaceLauncher (MainForm launcher)
 	{
 		_launcher = launcher;
 		_launcher.Hide ();
@@ -80,7 +80,7 @@ internal sealed class FileEditorForm : Form
 	/// <summary>
 	/// The path chosen to save the new file.
 	/// </summary>
-	internal string sr ()
+	internal string GetSavePath ()
 	{
 		return _savePath;
 	}
@@ -88,7 +88,7 @@ internal sealed class FileEditorForm : Form
 	/// <summary>
 	/// The new file, filled when Secure File is clicked.
 	/// </summary>
-	internal FileWrapper sq ()
+	internal FileWrapper GetFile ()
 	{
 		return _file;
 	}

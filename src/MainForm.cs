@@ -777,18 +777,19 @@ internal sealed class MainForm : Form
 	}
 
 	/// <summary>
-	/// Builds one group node per key from MacDirectory.qt(), with one child per MacEntry. A child's
-	/// text comes from oc() and its Name from od(); that Name is what twUsers_AfterCheck adds to or
-	/// removes from _file. When MachineInfo.dx() is empty, the tree is disabled and left empty.
+	/// Builds one group node per key from MacDirectory.GetGroups, with one child per MacEntry. A
+	/// child's text comes from GetMachineName and its Name from GetAddress; that Name is what
+	/// twUsers_AfterCheck adds to or removes from _file. When MachineInfo.GetMacAddress is empty,
+	/// the tree is disabled and left empty.
 	/// </summary>
 	private void LoadUsers ()
 	{
-		if (string.IsNullOrEmpty (MachineInfo.dx ()))
+		if (string.IsNullOrEmpty (MachineInfo.GetMacAddress ()))
 		{
 			twUsers.Enabled = false;
 			return;
 		}
-		foreach (string key in MacDirectory.qt ())
+		foreach (string key in MacDirectory.GetGroups ())
 		{
 			var nodeGroup = new TreeNode (key);
 			// Image index 1 is the "folder-small.png" entry and index 0 the "laptop.ico" entry of
@@ -796,10 +797,10 @@ internal sealed class MainForm : Form
 			nodeGroup.ImageIndex = 1;
 			nodeGroup.SelectedImageIndex = 1;
 
-			foreach (MacEntry i in MacDirectory.qt (key))
+			foreach (MacEntry i in MacDirectory.GetEntries (key))
 			{
-				var children = new TreeNode (i.oc ());
-				children.Name = i.od ();
+				var children = new TreeNode (i.GetMachineName ());
+				children.Name = i.GetAddress ();
 				children.ImageIndex = 0;
 				if (_file.ContainsMac (children.Name))
 				{
@@ -810,12 +811,12 @@ internal sealed class MainForm : Form
 			twUsers.Nodes.Add (nodeGroup);
 
 		}
-		// When no node at any level has MachineInfo.dx() as its Name, a top-level node labelled
-		// with Environment.MachineName is added so the current machine can still be picked.
+		// When no node at any level has MachineInfo.GetMacAddress as its Name, a top-level node
+		// labelled with Environment.MachineName is added so the current machine can still be picked.
 		if (!IsMachineNameInTreeView (twUsers.Nodes))
 		{
 			var children = new TreeNode (Environment.MachineName);
-			children.Name = MachineInfo.dx ();
+			children.Name = MachineInfo.GetMacAddress ();
 			children.ImageIndex = 0;
 			twUsers.Nodes.Add (children);
 		}
@@ -828,7 +829,7 @@ internal sealed class MainForm : Form
 		// Searches depth-first through every level and stops at the first match.
 		foreach (TreeNode node in nodes)
 		{
-			if (node.Name.Equals (MachineInfo.dx ()))
+			if (node.Name.Equals (MachineInfo.GetMacAddress ()))
 			{
 				isInThere = true;
 				return isInThere;
@@ -844,8 +845,8 @@ internal sealed class MainForm : Form
 
 	/// <summary>
 	/// There are three starting states. Editing uses the file from an owning FileEditorForm.
-	/// Creating uses the PathHelper.fa() value when it is non-empty and MarkFileLoaded was not
-	/// called. Otherwise the form starts blank with Save As shown. Only the last two apply the
+	/// Creating uses the PathHelper.GetStartPath value when it is non-empty and MarkFileLoaded was
+	/// not called. Otherwise the form starts blank with Save As shown. Only the last two apply the
 	/// free-version limits.
 	/// </summary>
 	private void MainEncode_Load (object sender, EventArgs e)
@@ -853,19 +854,19 @@ internal sealed class MainForm : Form
 		var decodeForm = Owner as FileEditorForm;
 		if (decodeForm != null)
 		{
-			_file = decodeForm.sq ();
+			_file = decodeForm.GetFile ();
 			txt_title.Enabled = true;
-			txt_title.Text = decodeForm.sq ().FileName;
+			txt_title.Text = decodeForm.GetFile ().FileName;
 			CheckThumbprintRadiobuttons (decodeForm);
 			if (_stringSecretKey != null)
 			{
 				// Both boxes receive the edited file's SecurePassword, so the match check passes
 				// until the user edits one of them.
-				txt_password.SecureText = txt_confirmPassword.SecureText = decodeForm.sq ().SecurePassword;
+				txt_password.SecureText = txt_confirmPassword.SecureText = decodeForm.GetFile ().SecurePassword;
 			}
 			// A null ExpireFile means the file never expires. The tick box, the date and
 			// chb_manageUsers are set to match, and chb_manageUsers carries UseInternetTimeOnly.
-			if (decodeForm.sq ().ExpireFile == null)
+			if (decodeForm.GetFile ().ExpireFile == null)
 			{ // never expire this file
 				checkBox1.Checked = true;
 				dteDate.Visible = false;
@@ -875,23 +876,23 @@ internal sealed class MainForm : Form
 			{
 				// An expiry already past lies below the constructor's MinDate, so the floor is
 				// lowered to it for the picker to take it.
-				if (decodeForm.sq ().ExpireFile.Value < dteDate.MinDate)
+				if (decodeForm.GetFile ().ExpireFile.Value < dteDate.MinDate)
 				{
-					dteDate.MinDate = decodeForm.sq ().ExpireFile.Value;
+					dteDate.MinDate = decodeForm.GetFile ().ExpireFile.Value;
 				}
-				dteDate.Value = decodeForm.sq ().ExpireFile.Value;
+				dteDate.Value = decodeForm.GetFile ().ExpireFile.Value;
 				dteDate.Visible = true;
 				chb_manageUsers.Visible = true;
-				chb_manageUsers.Checked = decodeForm.sq ().UseInternetTimeOnly;
+				chb_manageUsers.Checked = decodeForm.GetFile ().UseInternetTimeOnly;
 				checkBox1.Checked = false;
 			}
 		}
-		else if (!string.IsNullOrEmpty (PathHelper.fa ()) && !_isOpenedFile)
+		else if (!string.IsNullOrEmpty (PathHelper.GetStartPath ()) && !_isOpenedFile)
 		{
 			// _isOpenedFile is read in this branch test, so MarkFileLoaded must be called before
 			// the form loads for it to send the form to the blank branch.
-			txt_title.Text = PathHelper.fc (PathHelper.fa ());
-			SetFileAttributes (PathHelper.fa ());
+			txt_title.Text = PathHelper.GetTitle (PathHelper.GetStartPath ());
+			SetFileAttributes (PathHelper.GetStartPath ());
 			// Setting checkBox1 raises checkBox1_CheckedChanged, which hides the date and
 			// chb_manageUsers. CheckOptionsToBeUsed may then uncheck it again and show them.
 			checkBox1.Checked = true;
@@ -918,21 +919,21 @@ internal sealed class MainForm : Form
 	/// </summary>
 	private void CheckThumbprintRadiobuttons (FileEditorForm decodeForm)
 	{
-		if (!string.IsNullOrEmpty (decodeForm.sq ().ThumbprintID))
+		if (!string.IsNullOrEmpty (decodeForm.GetFile ().ThumbprintID))
 		{
-			if (decodeForm.sq ().ThumbprintID.Equals (ApplicationSettings.Instance.ThumbprintID))
+			if (decodeForm.GetFile ().ThumbprintID.Equals (ApplicationSettings.Instance.ThumbprintID))
 			{
 				rdo_off.Checked = true;
 			}
 			else
 			{
 				rdo_anonymous.Checked = true;
-				txt_thumbprint.Text = decodeForm.sq ().ThumbprintID;
+				txt_thumbprint.Text = decodeForm.GetFile ().ThumbprintID;
 			}
 		}
 		else   // using the anonymous encoding, verify if the user checked
 		{
-			if (decodeForm.sq ().AnonymousThumbprint)
+			if (decodeForm.GetFile ().AnonymousThumbprint)
 			{
 				rdo_random.Checked = true;
 			}
@@ -999,16 +1000,16 @@ internal sealed class MainForm : Form
 		{
 			return;
 		}
-		// With an owner, the path always comes from its sr() value. Without one, a path chosen
-		// through Save As is kept, and the PathHelper fallback only fills an empty path.
+		// With an owner, the path always comes from its GetSavePath value. Without one, a path
+		// chosen through Save As is kept, and the PathHelper fallback only fills an empty path.
 		var decodeForm = Owner as FileEditorForm;
 		if (decodeForm != null)
 		{
-			_projectFilePath = PathHelper.fa (decodeForm.sr ());
+			_projectFilePath = PathHelper.GetFullPath (decodeForm.GetSavePath ());
 		}
 		if (string.IsNullOrEmpty (_projectFilePath))
 		{
-			_projectFilePath = PathHelper.fa (PathHelper.fa ());
+			_projectFilePath = PathHelper.GetFullPath (PathHelper.GetStartPath ());
 		}
 		// fbdFolder.SelectedPath starts empty and is only set by Save As, so without Save As this
 		// call changes nothing.
@@ -1061,11 +1062,11 @@ internal sealed class MainForm : Form
 			{
 				if (decodeForm != null)
 				{
-					FileSaver.kb (_projectFilePath, _file);
+					FileSaver.Save (_projectFilePath, _file);
 				}
 				else
 				{
-					FileSaver.kd (_projectFilePath, _file);
+					FileSaver.ReadAndSave (_projectFilePath, _file);
 				}
 			}
 			catch (DecodingException e1)
@@ -1170,8 +1171,8 @@ internal sealed class MainForm : Form
 			specification += " User will not be able to manage users.";
 		}
 		// The restriction note appears only when machines are listed and the value from
-		// MachineInfo.dx() is not among them.
-		if (_file.ShowToMacs.Length > 0 && !_file.ContainsMac (MachineInfo.dx ()))
+		// MachineInfo.GetMacAddress is not among them.
+		if (_file.ShowToMacs.Length > 0 && !_file.ContainsMac (MachineInfo.GetMacAddress ()))
 		{
 			specification += " Only selected users will be able to view this file.";
 		}
@@ -1195,7 +1196,7 @@ internal sealed class MainForm : Form
 
 	/// <summary>
 	/// fbdFolder accepts files as well as folders. The title becomes the last path segment, and the
-	/// output path goes through PathHelper.fa.
+	/// output path goes through PathHelper.GetFullPath.
 	/// </summary>
 	private void btn_saveAs_Click (object sender, EventArgs e)
 	{
@@ -1203,7 +1204,7 @@ internal sealed class MainForm : Form
 		if (dialogResult == DialogResult.OK)
 		{
 			txt_title.Text = Path.GetFileName (fbdFolder.SelectedPath);
-			_projectFilePath = PathHelper.fa (fbdFolder.SelectedPath);
+			_projectFilePath = PathHelper.GetFullPath (fbdFolder.SelectedPath);
 		}
 	}
 
@@ -1398,7 +1399,7 @@ internal sealed class MainForm : Form
 	{
 		var editor = new FileEditorForm ();
 		editor.Show ();
-		editor.pt (this);
+		editor.ReplaceLauncher (this);
 	}
 
 	private void popMenuItem4_Click (object sender, EventArgs e)

@@ -101,7 +101,7 @@ namespace Security.Tests
 			file.FileName = "data";
 			file.Data = new byte[] { 1, 2, 3 };
 
-			Assert.Throws<DecodingException> (() => FileSaver.kb (path, file));
+			Assert.Throws<DecodingException> (() => FileSaver.Save (path, file));
 			Assert.False (File.Exists (path + ".secured"));
 		}
 	}

@@ -27,7 +27,7 @@ namespace Security.Tests
 				Assert.False (tree.Enabled);
 				Assert.Equal (new[] { "Office", "Home", Environment.MachineName }, tree.Nodes.Cast<TreeNode> ().Select (node => node.Text));
 				Assert.Equal (new[] { "001122334455", "CCDDEEFF0011" }, tree.Nodes[0].Nodes.Cast<TreeNode> ().Select (node => node.Name));
-				Assert.Equal (MachineInfo.dx (), tree.Nodes[2].Name);
+				Assert.Equal (MachineInfo.GetMacAddress (), tree.Nodes[2].Name);
 
 				var options = (ToolStripMenuItem) form.MainMenuStrip.Items["optionsMenu"];
 				Assert.True (options.DropDownItems["popMenuItem4"].Available);

@@ -16,18 +16,18 @@ namespace Decoder.Base
 		private const int KeyIterations = 10000;
 
 		/// <summary>
-		/// Reads the file or folder at path into the wrapper, then saves it as kb does.
+		/// Reads the file or folder at path into the wrapper, then saves it as Save does.
 		/// </summary>
-		public static void kd (string path, FileWrapper file)
+		public static void ReadAndSave (string path, FileWrapper file)
 		{
 			file.Data = file.HasFolderStructure ? ZipFolder (path) : File.ReadAllBytes (path);
-			kb (path, file);
+			Save (path, file);
 		}
 
 		/// <summary>
 		/// Writes the wrapper to path + ".secured", replacing a file that is there.
 		/// </summary>
-		public static void kb (string path, FileWrapper file)
+		public static void Save (string path, FileWrapper file)
 		{
 			if (file.SecurePassword == null || file.SecurePassword.Length == 0)
 			{
@@ -75,7 +75,7 @@ namespace Decoder.Base
 		/// </summary>
 		private static byte[] ZipFolder (string path)
 		{
-			var folder = PathHelper.fa (path) + Path.DirectorySeparatorChar;
+			var folder = PathHelper.GetFullPath (path) + Path.DirectorySeparatorChar;
 			using (var memory = new MemoryStream ())
 			{
 				using (var archive = new ZipArchive (memory, ZipArchiveMode.Create))

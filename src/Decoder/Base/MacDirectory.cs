@@ -14,7 +14,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The groups in file order, each once.
 		/// </summary>
-		public static string[] qt ()
+		public static string[] GetGroups ()
 		{
 			return ReadLines ().Select (fields => fields[0]).Distinct ().ToArray ();
 		}
@@ -22,7 +22,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The group's entries in file order.
 		/// </summary>
-		public static MacEntry[] qt (string group)
+		public static MacEntry[] GetEntries (string group)
 		{
 			return ReadLines ().Where (fields => fields[0] == group).Select (fields => new MacEntry (fields[1], fields[2])).ToArray ();
 		}

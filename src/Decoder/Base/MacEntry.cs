@@ -17,7 +17,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The machine's name.
 		/// </summary>
-		public string oc ()
+		public string GetMachineName ()
 		{
 			return _machineName;
 		}
@@ -25,7 +25,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The machine's network address.
 		/// </summary>
-		public string od ()
+		public string GetAddress ()
 		{
 			return _address;
 		}

@@ -9,7 +9,7 @@ namespace Decoder.Base
 		/// This machine's network (MAC) address as hex, from the first interface that is up and not
 		/// loopback; string.Empty where there is none.
 		/// </summary>
-		public static string dx ()
+		public static string GetMacAddress ()
 		{
 			var network = NetworkInterface.GetAllNetworkInterfaces ().FirstOrDefault (item => item.OperationalStatus == OperationalStatus.Up
 				&& item.NetworkInterfaceType != NetworkInterfaceType.Loopback);

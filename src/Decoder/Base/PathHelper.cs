@@ -17,7 +17,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The path handed in at start, or string.Empty when there was none.
 		/// </summary>
-		public static string fa ()
+		public static string GetStartPath ()
 		{
 			return _startPath;
 		}
@@ -26,7 +26,7 @@ namespace Decoder.Base
 		/// The path made full, from the current folder, with no trailing separator, so that the
 		/// protected file of a folder is written beside it.
 		/// </summary>
-		public static string fa (string path)
+		public static string GetFullPath (string path)
 		{
 			return Path.GetFullPath (path).TrimEnd (Path.DirectorySeparatorChar);
 		}
@@ -34,7 +34,7 @@ namespace Decoder.Base
 		/// <summary>
 		/// The title for a path: its last segment, a trailing separator aside.
 		/// </summary>
-		public static string fc (string path)
+		public static string GetTitle (string path)
 		{
 			return Path.GetFileName (path.TrimEnd (Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
 		}

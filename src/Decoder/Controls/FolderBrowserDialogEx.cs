@@ -94,7 +94,7 @@ namespace Decoder.Controls
 				{
 					return false;
 				}
-				SelectedPath = PathHelper.fa (path);
+				SelectedPath = PathHelper.GetFullPath (path);
 				return true;
 			}
 		}

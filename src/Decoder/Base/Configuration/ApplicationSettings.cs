@@ -15,7 +15,7 @@ namespace Decoder.Base.Configuration
 		{
 			using (var sha = SHA1.Create ())
 			{
-				ThumbprintID = BitConverter.ToString (sha.ComputeHash (Encoding.UTF8.GetBytes (MachineInfo.dx ()))).Replace ("-", string.Empty);
+				ThumbprintID = BitConverter.ToString (sha.ComputeHash (Encoding.UTF8.GetBytes (MachineInfo.GetMacAddress ()))).Replace ("-", string.Empty);
 			}
 			IsRegistered = LicenseServer.ConfirmLicense (ThumbprintID);
 		}
