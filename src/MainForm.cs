@@ -16,11 +16,11 @@ internal sealed class MainForm : Form
 	private System.Windows.Forms.ToolTip tooltip;
 	private System.Windows.Forms.ToolStripMenuItem helpMenu;
 	private System.Windows.Forms.ToolStripMenuItem optionsMenu;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem3;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem2;
+	private System.Windows.Forms.ToolStripMenuItem createFileMenuItem;
+	private System.Windows.Forms.ToolStripMenuItem createLicenseMenuItem;
 	private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem1;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem4;
+	private System.Windows.Forms.ToolStripMenuItem exitMenuItem;
+	private System.Windows.Forms.ToolStripMenuItem buyMenuItem;
 	private System.Windows.Forms.ImageList imageList_1;
 	private System.Windows.Forms.TabControl tabControl;
 	private System.Windows.Forms.TabPage settingsTP;
@@ -58,8 +58,8 @@ internal sealed class MainForm : Form
 	private System.Windows.Forms.PictureBox pictureBox3;
 	private System.Windows.Forms.PictureBox pic_icon;
 	private System.Windows.Forms.PictureBox pictureBox6;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem5;
-	private System.Windows.Forms.ToolStripMenuItem popMenuItem6;
+	private System.Windows.Forms.ToolStripMenuItem registerMenuItem;
+	private System.Windows.Forms.ToolStripMenuItem decodeScreenMenuItem;
 	private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
 	private System.Windows.Forms.ToolStripMenuItem helpMenuItem;
 	private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
@@ -82,8 +82,8 @@ internal sealed class MainForm : Form
 		_stringSecretKey = secretKey;
 		InitializeComponent ();
 		// Create License shows only for registered copies, and Buy only for the free version.
-		popMenuItem2.Visible = ApplicationSettings.Instance.IsRegistered;
-		popMenuItem4.Visible = ApplicationSettings.Instance.IsFreeVersion;
+		createLicenseMenuItem.Visible = ApplicationSettings.Instance.IsRegistered;
+		buyMenuItem.Visible = ApplicationSettings.Instance.IsFreeVersion;
 		// Set after InitializeComponent, so no date earlier than the moment the form is built can
 		// be picked, unless MainEncode_Load lowers it to an edited file's past expiry.
 		dteDate.MinDate = DateTime.Now;
@@ -117,14 +117,14 @@ internal sealed class MainForm : Form
 		this.txt_password = new SecureTextBox ();
 		this.menu = new System.Windows.Forms.MenuStrip ();
 		this.optionsMenu = new System.Windows.Forms.ToolStripMenuItem ();
-		this.popMenuItem3 = new System.Windows.Forms.ToolStripMenuItem ();
-		this.popMenuItem6 = new System.Windows.Forms.ToolStripMenuItem ();
-		this.popMenuItem5 = new System.Windows.Forms.ToolStripMenuItem ();
+		this.createFileMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
+		this.decodeScreenMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
+		this.registerMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
 		this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator ();
-		this.popMenuItem4 = new System.Windows.Forms.ToolStripMenuItem ();
-		this.popMenuItem2 = new System.Windows.Forms.ToolStripMenuItem ();
+		this.buyMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
+		this.createLicenseMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
 		this.toolStripSeparator4 = new System.Windows.Forms.ToolStripSeparator ();
-		this.popMenuItem1 = new System.Windows.Forms.ToolStripMenuItem ();
+		this.exitMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
 		this.helpMenu = new System.Windows.Forms.ToolStripMenuItem ();
 		this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
 		this.aboutMenuItem = new System.Windows.Forms.ToolStripMenuItem ();
@@ -220,69 +220,69 @@ internal sealed class MainForm : Form
 		// optionsMenu
 		// 
 		this.optionsMenu.DropDownItems.AddRange (new System.Windows.Forms.ToolStripItem[] {
-        this.popMenuItem3,
-        this.popMenuItem6,
-        this.popMenuItem5,
+        this.createFileMenuItem,
+        this.decodeScreenMenuItem,
+        this.registerMenuItem,
         this.toolStripSeparator1,
-        this.popMenuItem4,
-        this.popMenuItem2,
+        this.buyMenuItem,
+        this.createLicenseMenuItem,
         this.toolStripSeparator4,
-        this.popMenuItem1});
+        this.exitMenuItem});
 		this.optionsMenu.Name = "optionsMenu";
 		this.optionsMenu.Size = new System.Drawing.Size (56, 20);
 		this.optionsMenu.Text = "Options";
 		// 
-		// popMenuItem3
+		// createFileMenuItem
 		// 
-		this.popMenuItem3.Name = "popMenuItem3";
-		this.popMenuItem3.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem3.Text = "Create File";
-		this.popMenuItem3.Click += new System.EventHandler (this.popMenuItem3_Click);
+		this.createFileMenuItem.Name = "createFileMenuItem";
+		this.createFileMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.createFileMenuItem.Text = "Create File";
+		this.createFileMenuItem.Click += new System.EventHandler (this.createFileMenuItem_Click);
 		// 
-		// popMenuItem6
+		// decodeScreenMenuItem
 		// 
-		this.popMenuItem6.Name = "popMenuItem6";
-		this.popMenuItem6.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem6.Text = "Decode Screen";
-		this.popMenuItem6.Click += new System.EventHandler (this.popMenuItem6_Click);
+		this.decodeScreenMenuItem.Name = "decodeScreenMenuItem";
+		this.decodeScreenMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.decodeScreenMenuItem.Text = "Decode Screen";
+		this.decodeScreenMenuItem.Click += new System.EventHandler (this.decodeScreenMenuItem_Click);
 		// 
-		// popMenuItem5
+		// registerMenuItem
 		// 
-		this.popMenuItem5.Name = "popMenuItem5";
-		this.popMenuItem5.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem5.Text = "Register Decoder";
-		this.popMenuItem5.Click += new System.EventHandler (this.popMenuItem5_Click);
+		this.registerMenuItem.Name = "registerMenuItem";
+		this.registerMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.registerMenuItem.Text = "Register Decoder";
+		this.registerMenuItem.Click += new System.EventHandler (this.registerMenuItem_Click);
 		// 
 		// toolStripSeparator1
 		// 
 		this.toolStripSeparator1.Name = "toolStripSeparator1";
 		this.toolStripSeparator1.Size = new System.Drawing.Size (144, 6);
 		// 
-		// popMenuItem4
+		// buyMenuItem
 		// 
-		this.popMenuItem4.Name = "popMenuItem4";
-		this.popMenuItem4.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem4.Text = "Buy Decoder!";
-		this.popMenuItem4.Click += new System.EventHandler (this.popMenuItem4_Click);
+		this.buyMenuItem.Name = "buyMenuItem";
+		this.buyMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.buyMenuItem.Text = "Buy Decoder!";
+		this.buyMenuItem.Click += new System.EventHandler (this.buyMenuItem_Click);
 		// 
-		// popMenuItem2
+		// createLicenseMenuItem
 		// 
-		this.popMenuItem2.Name = "popMenuItem2";
-		this.popMenuItem2.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem2.Text = "Create License";
-		this.popMenuItem2.Click += new System.EventHandler (this.popMenuItem2_Click);
+		this.createLicenseMenuItem.Name = "createLicenseMenuItem";
+		this.createLicenseMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.createLicenseMenuItem.Text = "Create License";
+		this.createLicenseMenuItem.Click += new System.EventHandler (this.createLicenseMenuItem_Click);
 		// 
 		// toolStripSeparator4
 		// 
 		this.toolStripSeparator4.Name = "toolStripSeparator4";
 		this.toolStripSeparator4.Size = new System.Drawing.Size (144, 6);
 		// 
-		// popMenuItem1
+		// exitMenuItem
 		// 
-		this.popMenuItem1.Name = "popMenuItem1";
-		this.popMenuItem1.Size = new System.Drawing.Size (147, 22);
-		this.popMenuItem1.Text = "Exit Decoder";
-		this.popMenuItem1.Click += new System.EventHandler (this.popMenuItem1_Click);
+		this.exitMenuItem.Name = "exitMenuItem";
+		this.exitMenuItem.Size = new System.Drawing.Size (147, 22);
+		this.exitMenuItem.Text = "Exit Decoder";
+		this.exitMenuItem.Click += new System.EventHandler (this.exitMenuItem_Click);
 		// 
 		// helpMenu
 		// 
@@ -1228,7 +1228,7 @@ internal sealed class MainForm : Form
 		Help.ShowHelp (this, StringDecoder.DecodeString (1883081217));
 	}
 
-	private void popMenuItem1_Click (object sender, EventArgs e)
+	private void exitMenuItem_Click (object sender, EventArgs e)
 	{
 		Application.Exit ();
 	}
@@ -1236,7 +1236,7 @@ internal sealed class MainForm : Form
 	/// <summary>
 	/// Registered copies get ActivateForm; all others get NotRegisteredForm.
 	/// </summary>
-	private void popMenuItem6_Click (object sender, EventArgs e)
+	private void decodeScreenMenuItem_Click (object sender, EventArgs e)
 	{
 		if (ApplicationSettings.Instance.IsRegistered)
 		{
@@ -1381,7 +1381,7 @@ internal sealed class MainForm : Form
 		pnl_anonymous.Visible = false;
 	}
 
-	private void popMenuItem5_Click (object sender, EventArgs e)
+	private void registerMenuItem_Click (object sender, EventArgs e)
 	{
 		if (ApplicationSettings.Instance.IsRegistered)
 		{
@@ -1395,20 +1395,20 @@ internal sealed class MainForm : Form
 		}
 	}
 
-	private void popMenuItem3_Click (object sender, EventArgs e)
+	private void createFileMenuItem_Click (object sender, EventArgs e)
 	{
 		var editor = new FileEditorForm ();
 		editor.Show ();
 		editor.ReplaceLauncher (this);
 	}
 
-	private void popMenuItem4_Click (object sender, EventArgs e)
+	private void buyMenuItem_Click (object sender, EventArgs e)
 	{
 		var upgrade = new UpgradeForm ();
 		upgrade.Show (this);
 	}
 
-	private void popMenuItem2_Click (object sender, EventArgs e)
+	private void createLicenseMenuItem_Click (object sender, EventArgs e)
 	{
 		var license = new LicenseForm ();
 		license.Show (this);

@@ -12,7 +12,7 @@ namespace Security.Tests
 		public void CreateFile_EditorTakesMainWindowsPlace ()
 		{
 			var form = FormDriver.Start (string.Empty);
-			FormDriver.ClickMenu (form, "optionsMenu", "popMenuItem3");
+			FormDriver.ClickMenu (form, "optionsMenu", "createFileMenuItem");
 			var editor = FormDriver.OpenForm<FileEditorForm> ();
 			Assert.NotNull (editor);
 			Assert.False (form.Visible);
@@ -31,12 +31,12 @@ namespace Security.Tests
 		public void Menu_OpensScreensOfFreeCopy ()
 		{
 			var form = FormDriver.Start (string.Empty);
-			FormDriver.ClickMenu (form, "optionsMenu", "popMenuItem6");
+			FormDriver.ClickMenu (form, "optionsMenu", "decodeScreenMenuItem");
 			Assert.NotNull (FormDriver.OpenForm<NotRegisteredForm> ());
 			FormDriver.CloseOtherForms (form);
-			FormDriver.ClickMenu (form, "optionsMenu", "popMenuItem5");
+			FormDriver.ClickMenu (form, "optionsMenu", "registerMenuItem");
 			Assert.NotNull (FormDriver.OpenForm<NotRegisteredForm> ());
-			FormDriver.ClickMenu (form, "optionsMenu", "popMenuItem4");
+			FormDriver.ClickMenu (form, "optionsMenu", "buyMenuItem");
 			Assert.NotNull (FormDriver.OpenForm<UpgradeForm> ());
 			FormDriver.ClickMenu (form, "helpMenu", "aboutMenuItem");
 			Assert.NotNull (FormDriver.OpenForm<AboutForm> ());

@@ -30,8 +30,8 @@ namespace Security.Tests
 				Assert.Equal (MachineInfo.GetMacAddress (), tree.Nodes[2].Name);
 
 				var options = (ToolStripMenuItem) form.MainMenuStrip.Items["optionsMenu"];
-				Assert.True (options.DropDownItems["popMenuItem4"].Available);
-				Assert.False (options.DropDownItems["popMenuItem2"].Available);
+				Assert.True (options.DropDownItems["buyMenuItem"].Available);
+				Assert.False (options.DropDownItems["createLicenseMenuItem"].Available);
 				form.Dispose ();
 			}
 			finally
