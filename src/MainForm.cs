@@ -50,7 +50,7 @@ internal sealed class MainForm : Form
 	private System.Windows.Forms.Panel pnl_anonymous;
 	private System.Windows.Forms.TextBox txt_thumbprint;
 	private System.Windows.Forms.Label label1;
-	private System.Windows.Forms.Button btn_ok;
+	private System.Windows.Forms.Button btn_saveAs;
 	private System.Windows.Forms.Button btn_cancel;
 	private System.Windows.Forms.Button btn_proceed;
 	private System.Windows.Forms.PictureBox pictureBox1;
@@ -164,7 +164,7 @@ internal sealed class MainForm : Form
 		this.rdo_on = new System.Windows.Forms.RadioButton ();
 		this.rdo_anonymous = new System.Windows.Forms.RadioButton ();
 		this.rdo_random = new System.Windows.Forms.RadioButton ();
-		this.btn_ok = new System.Windows.Forms.Button ();
+		this.btn_saveAs = new System.Windows.Forms.Button ();
 		this.btn_cancel = new System.Windows.Forms.Button ();
 		this.btn_proceed = new System.Windows.Forms.Button ();
 		this.fbdFolder = new Decoder.Controls.FolderBrowserDialogEx ();
@@ -683,19 +683,19 @@ internal sealed class MainForm : Form
 		this.rdo_random.UseVisualStyleBackColor = true;
 		this.rdo_random.CheckedChanged += new System.EventHandler (this.rdo_random_CheckedChanged);
 		// 
-		// btn_ok
+		// btn_saveAs
 		// 
-		this.btn_ok.Image = ((System.Drawing.Image) (resources.GetObject ("btn_ok.Image")));
-		this.btn_ok.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-		this.btn_ok.Location = new System.Drawing.Point (1, 393);
-		this.btn_ok.Name = "btn_ok";
-		this.btn_ok.Size = new System.Drawing.Size (97, 23);
-		this.btn_ok.TabIndex = 39;
-		this.btn_ok.Text = "Save As...";
-		this.btn_ok.UseVisualStyleBackColor = true;
+		this.btn_saveAs.Image = ((System.Drawing.Image) (resources.GetObject ("btn_saveAs.Image")));
+		this.btn_saveAs.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+		this.btn_saveAs.Location = new System.Drawing.Point (1, 393);
+		this.btn_saveAs.Name = "btn_saveAs";
+		this.btn_saveAs.Size = new System.Drawing.Size (97, 23);
+		this.btn_saveAs.TabIndex = 39;
+		this.btn_saveAs.Text = "Save As...";
+		this.btn_saveAs.UseVisualStyleBackColor = true;
 		// Hidden at start; only the blank-start branch of MainEncode_Load shows Save As.
-		this.btn_ok.Visible = false;
-		this.btn_ok.Click += new System.EventHandler (this.btn_saveAs_Click);
+		this.btn_saveAs.Visible = false;
+		this.btn_saveAs.Click += new System.EventHandler (this.btn_saveAs_Click);
 		// 
 		// btn_cancel
 		// 
@@ -738,7 +738,7 @@ internal sealed class MainForm : Form
 		this.AutoScaleDimensions = new System.Drawing.SizeF (6F, 13F);
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 		this.ClientSize = new System.Drawing.Size (300, 418);
-		this.Controls.Add (this.btn_ok);
+		this.Controls.Add (this.btn_saveAs);
 		this.Controls.Add (this.btn_cancel);
 		this.Controls.Add (this.btn_proceed);
 		this.Controls.Add (this.tabControl);
@@ -900,7 +900,7 @@ internal sealed class MainForm : Form
 		}
 		else
 		{
-			btn_ok.Visible = true;
+			btn_saveAs.Visible = true;
 			// Same as above: the tick hides the date, and the free-version limits may reverse it.
 			checkBox1.Checked = true;
 			CheckOptionsToBeUsed ();

@@ -40,7 +40,7 @@ namespace Security.Tests
 			File.WriteAllText (Path.Combine (folder, "a.txt"), "first");
 			File.WriteAllText (Path.Combine (folder, "b.txt"), "second");
 			var form = FormDriver.Start (string.Empty);
-			var saveAs = FormDriver.Find<Button> (form, "btn_ok");
+			var saveAs = FormDriver.Find<Button> (form, "btn_saveAs");
 			Assert.True (saveAs.Visible);
 			Assert.Equal (string.Empty, FormDriver.Find<TextBox> (form, "txt_title").Text);
 
