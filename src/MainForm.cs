@@ -797,16 +797,16 @@ internal sealed class MainForm : Form
 			nodeGroup.ImageIndex = 1;
 			nodeGroup.SelectedImageIndex = 1;
 
-			foreach (MacEntry i in MacDirectory.GetEntries (key))
+			foreach (MacEntry entry in MacDirectory.GetEntries (key))
 			{
-				var children = new TreeNode (i.GetMachineName ());
-				children.Name = i.GetAddress ();
-				children.ImageIndex = 0;
-				if (_file.ContainsMac (children.Name))
+				var machineNode = new TreeNode (entry.GetMachineName ());
+				machineNode.Name = entry.GetAddress ();
+				machineNode.ImageIndex = 0;
+				if (_file.ContainsMac (machineNode.Name))
 				{
-					children.Checked = true;
+					machineNode.Checked = true;
 				}
-				nodeGroup.Nodes.Add (children);
+				nodeGroup.Nodes.Add (machineNode);
 			}
 			twUsers.Nodes.Add (nodeGroup);
 
@@ -815,29 +815,26 @@ internal sealed class MainForm : Form
 		// labelled with Environment.MachineName is added so the current machine can still be picked.
 		if (!IsMachineNameInTreeView (twUsers.Nodes))
 		{
-			var children = new TreeNode (Environment.MachineName);
-			children.Name = MachineInfo.GetMacAddress ();
-			children.ImageIndex = 0;
-			twUsers.Nodes.Add (children);
+			var machineNode = new TreeNode (Environment.MachineName);
+			machineNode.Name = MachineInfo.GetMacAddress ();
+			machineNode.ImageIndex = 0;
+			twUsers.Nodes.Add (machineNode);
 		}
 	}
 
 	// Returns whether or not this version of the computer's name exist already.
 	private bool IsMachineNameInTreeView (TreeNodeCollection nodes)
 	{
-		bool isInThere;
 		// Searches depth-first through every level and stops at the first match.
 		foreach (TreeNode node in nodes)
 		{
 			if (node.Name.Equals (MachineInfo.GetMacAddress ()))
 			{
-				isInThere = true;
-				return isInThere;
+				return true;
 			}
-			isInThere = IsMachineNameInTreeView (node.Nodes);
-			if (isInThere)
+			if (IsMachineNameInTreeView (node.Nodes))
 			{
-				return isInThere;
+				return true;
 			}
 		}
 		return false;
